@@ -134,8 +134,10 @@ namespace Mensa.Grasshopper.Components
             _httpClient.DefaultRequestHeaders.Clear();
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", apiKey);
 
-            // Blocks until the response arrives, so the solve waits for the whole API round trip.
-            var response = _httpClient.PostAsync("https://api.openai.com/v1/chat/completions", content).Result;
+            // Blocks until the response arrives, so the solve waits for the whole API round trip. The
+            // setting OPENAI_BASE_URL points it at another server.
+            var baseUrl = Environment.GetEnvironmentVariable("OPENAI_BASE_URL") ?? "https://api.openai.com/v1";
+            var response = _httpClient.PostAsync(baseUrl.TrimEnd('/') + "/chat/completions", content).Result;
 
             if (!response.IsSuccessStatusCode)
                 throw new Exception($"API call failed: {response.StatusCode}");
