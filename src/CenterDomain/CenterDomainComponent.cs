@@ -18,7 +18,7 @@ namespace CenterDomain
         // Input definition
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-        // Defaults to 0.0, so an unconnected input gives "0 To -0" rather than an error.
+        // Defaults to 0.0, so an unconnected input gives "-0 To 0" rather than an error.
         pManager.AddNumberParameter("Length", "Length", "Desired Domain Lenght", GH_ParamAccess.item, 0.0);
         }
 
@@ -39,12 +39,12 @@ namespace CenterDomain
             return;
         }
 
-        // Half the length goes on each side, e.g. length 10 gives 5 and -5, written as "5 To -5".
+        // Half the length goes on each side, e.g. length 10 gives -5 and 5, written as "-5 To 5".
         double Centered_half = length / 2;
         double Real_Value = Centered_half * -1;
-        // The positive bound comes first in the text, so a negative length gives the negative
+        // The negative bound comes first in the text, so a negative length gives the positive
         // bound first.
-        string Domain_Name = $"{Centered_half} To {Real_Value}";
+        string Domain_Name = $"{Real_Value} To {Centered_half}";
    
         DA.SetData(0,Domain_Name);
         }

@@ -55,8 +55,8 @@ namespace Mensa.Grasshopper
 
             foreach (var point in allPoints)
             {
-                // Strict comparison: points exactly at the threshold are removed as well.
-                if (point.Z > Z_Threshold)
+                // Points exactly at the threshold are kept.
+                if (point.Z >= Z_Threshold)
                 {
                     culledPoints.Add(point);
                 }
