@@ -120,8 +120,9 @@ namespace MensaHost
             foreach (var (level, text) in component.RuntimeMessages) Console.WriteLine($"  {level}: {text}");
             if (component.Message != null) Console.WriteLine($"  Message: {component.Message}");
             Console.WriteLine($"  {Place(component)}");
-            foreach (var source in component.Params.Input.SelectMany(input => input.Sources)) Console.WriteLine($"  source \"{source.NickName}\" {Place(source)}");
-            foreach (var added in doc.Objects.Where(o => o != component && !(o is IGH_Param)))
+            var sources = component.Params.Input.SelectMany(input => input.Sources).ToList();
+            foreach (var source in sources) Console.WriteLine($"  source \"{source.NickName}\" {Place(source)}");
+            foreach (var added in doc.Objects.Where(o => o != component && !sources.Contains(o)))
                 Console.WriteLine($"  added to the document: {added.Name} ({added.NickName}) at {added.Attributes.Pivot.X},{added.Attributes.Pivot.Y}");
         }
 
