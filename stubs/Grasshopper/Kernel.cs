@@ -62,10 +62,16 @@ namespace Grasshopper.Kernel
     {
         GH_Document document;
         internal bool Expired = true;
-        protected GH_DocumentObject() { CreateAttributes(); }
+
+        protected GH_DocumentObject(string name, string nickname)
+        {
+            Name = name;
+            NickName = nickname;
+            CreateAttributes();
+        }
+
         public string Name { get; set; }
         public string NickName { get; set; }
-        public string Description { get; set; }
         public IGH_Attributes Attributes { get; private set; }
         public void CreateAttributes() => Attributes = new GH_Attributes(this);
         public GH_Document OnPingDocument() => document;
@@ -92,11 +98,8 @@ namespace Grasshopper.Kernel
     /// </summary>
     public class GH_Param : GH_DocumentObject, IGH_Param
     {
-        public GH_Param(string name, string nickname, string description, Type type, GH_ParamAccess access)
+        public GH_Param(string name, string nickname, Type type, GH_ParamAccess access) : base(name, nickname)
         {
-            Name = name;
-            NickName = nickname;
-            Description = description;
             Type = type;
             Access = access;
         }
@@ -135,10 +138,8 @@ namespace Grasshopper.Kernel
     public abstract class GH_Component : GH_DocumentObject, IGH_Component
     {
         protected GH_Component(string name, string nickname, string description, string category, string subCategory)
+            : base(name, nickname)
         {
-            Name = name;
-            NickName = nickname;
-            Description = description;
             Category = category;
             SubCategory = subCategory;
             RegisterInputParams(new GH_InputParamManager(Params.Input));
@@ -191,34 +192,34 @@ namespace Grasshopper.Kernel
             readonly List<IGH_Param> parameters;
             internal GH_ParamManager(List<IGH_Param> parameters) { this.parameters = parameters; }
 
-            protected IGH_Param Add<T>(string name, string nickname, string description, GH_ParamAccess access)
+            protected IGH_Param Add<T>(string name, string nickname, GH_ParamAccess access)
             {
-                var param = new GH_Param(name, nickname, description, typeof(T), access);
+                var param = new GH_Param(name, nickname, typeof(T), access);
                 parameters.Add(param);
                 return param;
             }
 
-            public void AddTextParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<string>(name, nickname, description, access);
-            public void AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Curve>(name, nickname, description, access);
-            public void AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<object>(name, nickname, description, access);
-            public void AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<GeometryBase>(name, nickname, description, access);
-            public void AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Brep>(name, nickname, description, access);
+            public void AddTextParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<string>(name, nickname, access);
+            public void AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Curve>(name, nickname, access);
+            public void AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<object>(name, nickname, access);
+            public void AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<GeometryBase>(name, nickname, access);
+            public void AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Brep>(name, nickname, access);
         }
 
         public class GH_InputParamManager : GH_ParamManager
         {
             internal GH_InputParamManager(List<IGH_Param> parameters) : base(parameters) { }
-            public void AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<double>(name, nickname, description, access);
+            public void AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<double>(name, nickname, access);
             public void AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double defaultValue) =>
-                Add<double>(name, nickname, description, access).PersistentData.Append(defaultValue, new GH_Path(0));
-            public void AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<int>(name, nickname, description, access);
-            public void AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<bool>(name, nickname, description, access);
+                Add<double>(name, nickname, access).PersistentData.Append(defaultValue, new GH_Path(0));
+            public void AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<int>(name, nickname, access);
+            public void AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<bool>(name, nickname, access);
         }
 
         public class GH_OutputParamManager : GH_ParamManager
         {
             internal GH_OutputParamManager(List<IGH_Param> parameters) : base(parameters) { }
-            public void AddPointParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Point3d>(name, nickname, description, access);
+            public void AddPointParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Point3d>(name, nickname, access);
         }
     }
 
@@ -322,6 +323,6 @@ namespace Grasshopper.Kernel.Parameters
 {
     public class Param_GenericObject : GH_Param
     {
-        public Param_GenericObject() : base(null, null, null, typeof(object), GH_ParamAccess.item) { }
+        public Param_GenericObject() : base(null, null, typeof(object), GH_ParamAccess.item) { }
     }
 }
