@@ -2,7 +2,6 @@
 // Grasshopper stand-in, then lists the plug-in, or puts one component on a document, wires the inputs
 // given as text into it, solves it once and prints what it gives.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
