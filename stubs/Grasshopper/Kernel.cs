@@ -179,8 +179,8 @@ namespace Grasshopper.Kernel
                     foreach (var path in data.Paths)
                         foreach (var item in data.get_Branch(path)) input.VolatileData.Append(item, path);
             }
-            int iterations = Params.Input.Where(p => p.Access == GH_ParamAccess.item).Select(p => p.VolatileData.AllData().Count).DefaultIfEmpty(1).Max();
-            for (int i = 0; i < Math.Max(1, iterations); i++)
+            int iterations = Params.Input.Where(p => p.Access == GH_ParamAccess.item).Select(p => p.VolatileData.AllData().Count).Concat(new[] { 1 }).Max();
+            for (int i = 0; i < iterations; i++)
             {
                 try { SolveInstance(new GH_DataAccess(this, i)); }
                 catch (Exception ex) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ex.Message); }
