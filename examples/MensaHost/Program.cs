@@ -73,12 +73,14 @@ namespace MensaHost
             if (proxy == null) return null;
             Instances.ActiveCanvas.Document = doc;
             var component = (GH_Component)Instances.ComponentServer.EmitObject(proxy.Guid);
+            component.CreateAttributes();
             component.Attributes.Pivot = new PointF(200, 0);
             doc.AddObject(component, false, doc.Objects.Count);
             for (int i = 0; i < Math.Min(inputs.Length, component.Params.Input.Count); i++)
             {
                 var input = component.Params.Input[i];
                 var source = new Param_GenericObject { Name = "Panel", NickName = inputs[i] };
+                source.CreateAttributes();
                 source.Attributes.Pivot = new PointF(0, 30 * i);
                 var branches = inputs[i] == "" ? new string[0] : inputs[i].Split('|');
                 for (int b = 0; b < branches.Length; b++)

@@ -67,11 +67,11 @@ namespace Grasshopper.Kernel
         {
             Name = name;
             NickName = nickname;
-            CreateAttributes();
         }
 
         public string Name { get; set; }
         public string NickName { get; set; }
+        /// <summary>Null until CreateAttributes gives the object its place on the canvas.</summary>
         public IGH_Attributes Attributes { get; private set; }
         public void CreateAttributes() => Attributes = new GH_Attributes(this);
         public GH_Document OnPingDocument() => document;
@@ -234,7 +234,8 @@ namespace Grasshopper.Kernel
 
     /// <summary>
     /// One iteration's access to a component's data. A value reaches T when it is a T, when it is a number
-    /// or parsable text and T a number, or when T is goo (it is wrapped); any other value fails the call.
+    /// or parsable text and T a number, or when T is goo (it is wrapped); a null item stays null where T can
+    /// hold it; any other value fails the call.
     /// </summary>
     class GH_DataAccess : IGH_DataAccess
     {
@@ -295,10 +296,10 @@ namespace Grasshopper.Kernel
             bool number = typeof(T) == typeof(double) || typeof(T) == typeof(int);
             if (number && value is string text && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double parsed)) value = parsed;
             if (number && (value is double || value is int)) value = Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
-            if (typeof(IGH_Goo).IsAssignableFrom(typeof(T)) && !(value is IGH_Goo))
+            if (typeof(IGH_Goo).IsAssignableFrom(typeof(T)) && value != null && !(value is IGH_Goo))
                 value = value is int i ? new GH_Integer(i) : value is double d ? new GH_Number(d) : value is string s ? new GH_String(s) : (object)new GH_ObjectWrapper(value);
             result = value is T t ? t : default;
-            return value is T;
+            return value is T || value == null && !typeof(T).IsValueType;
         }
     }
 

@@ -18,7 +18,9 @@ namespace Mensa.Tests
             var source = wiggle.Params.Input[0].Sources[0].Attributes;
             var expected = new PointF(source.Pivot.X + source.Bounds.Width + 40 + 10, source.Pivot.Y + (wiggle.Attributes.Bounds.Height - source.Bounds.Height) / 2 + 5);
             Assert.Equal(expected, wiggle.Attributes.Pivot);
-            Assert.StartsWith("Error: ", Canvas.Run("Wiggle").Messages());
+            var unwired = Canvas.Run("Wiggle");
+            Assert.Equal("", unwired.Messages());
+            Assert.Equal(new PointF(200, 0), unwired.Attributes.Pivot);
         }
 
         /// <summary>Starts the chat completions stand-in on a free port of this machine and points OPENAI_BASE_URL at it.</summary>
@@ -71,14 +73,18 @@ namespace Mensa.Tests
         }
 
         [Fact]
-        public void ScriptMeReportsAReplyThatIsNoJsonAndStillOutputsIt()
+        public void ScriptMeOutputsAScriptReplyAndReportsBrokenComponentJson()
         {
             using (ChatServer())
             {
-                var script = Canvas.Run("CSC", "key", "just words", "true");
-                Assert.Equal(new[] { "just words" }, script.Out(0));
-                Assert.StartsWith("Error: ", script.Messages());
-                Assert.Equal("Failed", script.Message);
+                var script = Canvas.Run("CSC", "key", "```csharp\nA = x + y\n```", "true");
+                Assert.Equal(new[] { "A = x + y" }, script.Out(0));
+                Assert.Equal("", script.Messages());
+                Assert.Equal("Success!", script.Message);
+                var broken = Canvas.Run("CSC", "key", "[just words", "true");
+                Assert.Equal(new[] { "[just words" }, broken.Out(0));
+                Assert.StartsWith("Error: ", broken.Messages());
+                Assert.Equal("Failed", broken.Message);
             }
         }
     }

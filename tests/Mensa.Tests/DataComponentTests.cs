@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
 using Xunit;
 
 namespace Mensa.Tests
@@ -39,6 +40,10 @@ namespace Mensa.Tests
             var sorted = Canvas.Run("SBT", "1;2.5;x;3;0,0,1");
             Assert.Equal(new[] { "1,3", "2.5", "x", "0,3", "1", "2" }, Enumerable.Range(0, 6).Select(i => string.Join(",", sorted.Out(i))));
             Assert.StartsWith("Warning: Unsupported type at index 4:", sorted.Messages());
+            sorted.Params.Input[0].Sources[0].VolatileData.Append(null, new GH_Path(0));
+            sorted.ExpireSolution(true);
+            Assert.Equal("1,3", string.Join(",", sorted.Out(0)));
+            Assert.EndsWith("Warning: Unsupported type at index 5: null", sorted.Messages());
         }
 
         [Fact]

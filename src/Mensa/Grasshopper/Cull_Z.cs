@@ -123,14 +123,14 @@ namespace Mensa.Grasshopper
                     if (SublistFirstFlag is false)
                     {
                         // The first sublist at this level adds a new path index; later sublists
-                        // increment it instead. Path is shared and modified in place, so callers
-                        // see the changed path.
+                        // increment it instead. Each sublist gets its own copy of the path, so the
+                        // indices it adds below do not reach its siblings.
                         path.Add(i);
                         SublistFirstFlag = true;
                     }
                     else
                         path[path.Count - 1]++;
-                    ToDataTree(item as IEnumerable, ref Tree, path);
+                    ToDataTree(item as IEnumerable, ref Tree, new List<int>(path));
                 }
                 else
                 {

@@ -16,8 +16,8 @@ using Rhino.Geometry;
 namespace Mensa.Grasshopper.Components
 {
     /// <summary>
-    /// Sends a prompt to the OpenAI chat completions endpoint and outputs the reply. It also reads
-    /// the reply as JSON component specs and places matching components on the canvas.
+    /// Sends a prompt to the OpenAI chat completions endpoint and outputs the reply. A reply that is
+    /// a JSON array is read as component specs, and matching components are placed on the canvas.
     /// </summary>
     public class Ghc_ScriptCreator : GH_Component
     {
@@ -73,10 +73,11 @@ namespace Mensa.Grasshopper.Components
                 {
                     Message = "Generating...";
                     _generatedCode = GenerateCode(prompt, apiKey);
-                    // The reply must be a JSON array of ComponentSpec. If it is not, the exception
+                    // A reply that starts as a JSON array is read as ComponentSpecs; any other reply
+                    // is a script and is only output. If the array cannot be read, the exception
                     // lands in the catch, but _generatedCode has already been set and is still
                     // output below.
-                    InstantiateFromJson(_generatedCode);
+                    if (_generatedCode.StartsWith("[")) InstantiateFromJson(_generatedCode);
 
                     Message = "Success!";
                 }
@@ -221,6 +222,7 @@ namespace Mensa.Grasshopper.Components
                     if (Instances.ComponentServer.EmitObject(proxy.Guid) is IGH_Component component)
                     {
                         component.NickName = spec.Name; // Set original name
+                        component.CreateAttributes();
                         component.Attributes.Pivot = new PointF((float)spec.Location.X, (float)spec.Location.Y);
                         doc.AddObject(component, false, int.MaxValue);
                     }

@@ -87,9 +87,9 @@ namespace Mensa.Grasshopper.Components
                     continue;
                 }
 
-                // Items of any other type appear in no output, and their index is named in the
-                // warning.
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Unsupported type at index {i}: {item.GetType().Name}");
+                // Items of any other type, and empty items, appear in no output, and their index is
+                // named in the warning.
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Unsupported type at index {i}: {item?.GetType().Name ?? "null"}");
             }
 
             // Outputs 0 to 2 and 3 to 5 are filled from lists built in step, so each index list

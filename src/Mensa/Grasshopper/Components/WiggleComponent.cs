@@ -39,7 +39,8 @@ namespace Mensa.Grasshopper.Components
             DA.GetData(0, ref X);
             DA.GetData(1, ref Y);
 
-            // Needs at least one wire into the first input; Sources[0] is the only source used.
+            // Does nothing until a wire goes into the first input; Sources[0] is the only source used.
+            if (this.Params.ElementAt(0).Sources.Count == 0) return;
             var inputParam = this.Params.ElementAt(0).Sources[0];
             var currentAttrs = this.Attributes.Bounds;
             var sourceAttrs = inputParam.Attributes.Bounds;
