@@ -18,7 +18,7 @@ namespace CenterDomain
         // Input definition
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-        // Defaults to 0.0, so an unconnected input gives "-0 To 0" rather than an error.
+        // Defaults to 0.0, so an unconnected input gives "0 To 0" rather than an error.
         pManager.AddNumberParameter("Length", "Length", "Desired Domain Lenght", GH_ParamAccess.item, 0.0);
         }
 
