@@ -32,7 +32,7 @@ namespace Hackathon.Components
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-        // 1. Retrieve the input values
+        // Retrieve the input values
         var values = new List<double>();
         // An empty input list still succeeds here and yields an empty output list.
         if (!DA.GetDataList(0, values))
@@ -41,7 +41,7 @@ namespace Hackathon.Components
             return;
         }
 
-        // 2. Use a foreach loop to create points on the X-axis
+        // Use a foreach loop to create points on the X-axis
         var points = new List<Point3d>();
         foreach (var value in values)
         {
@@ -49,7 +49,7 @@ namespace Hackathon.Components
             points.Add(new Point3d(value, 0, 0));
         }
 
-        // 3. Set the output data
+        // Set the output data
         DA.SetDataList(0, points);
         }
         protected override System.Drawing.Bitmap Icon => Mensa.Grasshopper.Properties.Resources.acorn;

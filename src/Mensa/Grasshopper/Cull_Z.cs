@@ -12,7 +12,7 @@ using Grasshopper.Kernel.Data;
 namespace Mensa.Grasshopper
 {
     /// <summary>
-    /// Component that keeps only points lying strictly above a Z threshold.
+    /// Component that keeps only points lying at or above a Z threshold.
     /// </summary>
     public class Cull_Z : GH_Component, IGH_VariableParameterComponent
     {
