@@ -41,10 +41,10 @@ namespace CenterDomain
 
         // Half the length goes on each side, e.g. length 10 gives -5 and 5, written as "-5 To 5".
         double Centered_half = length / 2;
-        double Real_Value = Centered_half * -1;
+        double Negative_half = Centered_half * -1;
         // The negative bound comes first in the text, so a negative length gives the positive
         // bound first.
-        string Domain_Name = $"{Real_Value} To {Centered_half}";
+        string Domain_Name = $"{Negative_half} To {Centered_half}";
    
         DA.SetData(0,Domain_Name);
         }

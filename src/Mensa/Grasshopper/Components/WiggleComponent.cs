@@ -41,17 +41,17 @@ namespace Mensa.Grasshopper.Components
 
             // Does nothing until a wire goes into the first input; Sources[0] is the only source used.
             if (this.Params.ElementAt(0).Sources.Count == 0) return;
-            var inputParam = this.Params.ElementAt(0).Sources[0];
-            var currentAttrs = this.Attributes.Bounds;
-            var sourceAttrs = inputParam.Attributes.Bounds;
+            var sourceParam = this.Params.ElementAt(0).Sources[0];
+            var currentBounds = this.Attributes.Bounds;
+            var sourceBounds = sourceParam.Attributes.Bounds;
 
-            var targetLocation = inputParam.Attributes.Pivot;
+            var targetLocation = sourceParam.Attributes.Pivot;
             // Places this component to the right of the source with a 40-unit gap plus X. For
             // example, a source 100 wide and X = 0 puts the pivot 140 right of the source pivot.
-            targetLocation.X += (inputParam.Attributes.Bounds.Width + 40 + (float)X);
+            targetLocation.X += (sourceParam.Attributes.Bounds.Width + 40 + (float)X);
             // Adds half the height difference between this component and the source, plus Y, to
             // the source's pivot Y.
-            targetLocation.Y += ((currentAttrs.Height - sourceAttrs.Height) / 2 +(float)Y);
+            targetLocation.Y += ((currentBounds.Height - sourceBounds.Height) / 2 +(float)Y);
 
             Attributes.Pivot = targetLocation;
         }

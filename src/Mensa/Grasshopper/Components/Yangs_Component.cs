@@ -90,13 +90,13 @@ namespace Mensa.Grasshopper.Components
 
 
             // Get
-            bool a = DA.GetData(0, ref brep);
-            bool b = DA.GetData(1, ref count);
-            bool c = DA.GetData(2, ref offsetDistance);
+            bool hasBrep = DA.GetData(0, ref brep);
+            bool hasCount = DA.GetData(1, ref count);
+            bool hasOffset = DA.GetData(2, ref offsetDistance);
 
             // Validate
 
-            if (!a || !b || !c)
+            if (!hasBrep || !hasCount || !hasOffset)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Invalid inputs");
                 return;
