@@ -154,14 +154,13 @@ namespace Mensa.Grasshopper
 
         Param_GenericObject getGhParameter(string key)
         {
-        var name = new Param_GenericObject
+        return new Param_GenericObject
         {
             Name = key,
             NickName = key,
             MutableNickName = false,
             Access = GH_ParamAccess.tree
         };
-        return name;
         }
 
         protected override System.Drawing.Bitmap Icon => Mensa.Grasshopper.Properties.Resources.bulldozer;
@@ -178,7 +177,6 @@ namespace Mensa.Grasshopper
         public static Dictionary<string, object> ToDictionary(this object myObj)
         {
             var dict = new Dictionary<string, object>();
-            var props = myObj.GetType().GetRuntimeProperties();
 
             foreach (var prop in myObj.GetType().GetProperties())
             {

@@ -54,7 +54,7 @@ namespace Mensa.Grasshopper.Components
             DA.SetDataList(0, branch);
         }
 
-        protected override System.Drawing.Bitmap Icon => Mensa.Grasshopper.Properties.Resources.airplane_tilt_duotone;
+        protected override System.Drawing.Bitmap Icon => Resources.airplane_tilt_duotone;
 
         public override Guid ComponentGuid => new Guid("A77001CC-3B38-48AD-8FF3-2178583D4CDF");
     }
@@ -117,7 +117,7 @@ namespace Mensa.Grasshopper.Components
             DA.SetDataList(0, duplicatedbrep);
         }
 
-        protected override System.Drawing.Bitmap Icon => Mensa.Grasshopper.Properties.Resources.copy_duotone;
+        protected override System.Drawing.Bitmap Icon => Resources.copy_duotone;
         public override Guid ComponentGuid => new Guid("7C449094-7EE5-45B9-B69D-8172723C46BF");
     }
 
@@ -170,7 +170,7 @@ namespace Mensa.Grasshopper.Components
             DA.SetDataList(0, results);
         }
 
-        protected override System.Drawing.Bitmap Icon => Mensa.Grasshopper.Properties.Resources.cookie;
+        protected override System.Drawing.Bitmap Icon => Resources.cookie;
         public override Guid ComponentGuid => new Guid("7C6A327A-4E0A-4E1C-8357-5B8A5E3CB7E0");
     }
 }
